@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 1 to 3 of shared/design.md, through the scene that the example builds.</summary>
+public class ScreensTests {
+	public static List<Person> People () {
+		return Engine.SceneObjects().Select(go => go.GetComponent<Person>()).Where(p => p != null).ToList();
+	}
+
+	static float PlayerYaw { get { return GameManager.instance.playerCharacterInstance.transform.eulerAngles.y; } }
+
+	[Fact]
+	public void FirstScreenShowsALineOverTheHudAndTheViewIsLocked () {
+		Game.New(1);
+		Assert.Matches("Level \"Level 1\" \\| First screen \"[^\"]+\"", Game.Show());
+		Game.Do("look 30");
+		Assert.Equal(0, PlayerYaw, 3);
+	}
+
+	[Fact]
+	public void FriendPreviewLinesUpNewFriendsAndRestoresConfidenceAndLook () {
+		Game.New(2);
+		GameManager.instance.numFriends = 3;
+		GameManager.instance.Confidence = 1;
+		Assert.Contains("Friends screen", Game.Do("click"));
+		List<PersonData> friends = GameManager.instance.Friends;
+		Assert.Equal(3, friends.Count);
+		Assert.DoesNotContain(friends, f => friends.Count(g => g.Equals(f)) > 1);
+		Assert.Equal(3, GameManager.instance.Confidence);
+		List<Person> lineUp = People();
+		Assert.Equal(3, lineUp.Count);
+		foreach (Person p in lineUp) {
+			Assert.Equal(5, p.transform.position.z, 3);
+			Assert.True(Vector3.Angle(p.transform.forward, -p.transform.position) < 1);
+			Assert.True(p.head.isVisible);
+		}
+		Game.Do("look 30");
+		Assert.Equal(30, PlayerYaw, 3);
+	}
+
+	[Fact]
+	public void PlayRemovesTheLineUpShowsTheHandAndCountsTheScore () {
+		Game.New(3);
+		Game.Do("click");
+		string screen = Game.Do("click");
+		Assert.Contains("Hand", screen);
+		Assert.DoesNotContain("Friends screen", screen);
+		Assert.Empty(People());
+		Game.Wait(2);
+		Assert.InRange(GameManager.instance.Score, 1.9f, 2.1f);
+	}
+}
