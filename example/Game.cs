@@ -79,13 +79,19 @@ public static class Game {
 		Transform eye = Camera.main.transform;
 		LookToHighlight aim = eye.GetComponent<LookToHighlight>();
 		foreach (Person person in Engine.SceneObjects().Select(go => go.GetComponent<Person>()).Where(p => p != null && p.GetComponentsInChildren<Renderer>().Any(r => r.isVisible))) {
-			Vector3 at = Quaternion.Inverse(eye.rotation) * (person.transform.position - eye.position);
+			Vector3 at = person.transform.position - eye.position;
 			NPC npc = person.GetComponent<NPC>();
 			string looks = string.Join(", ", person.GetComponentsInChildren<Renderer>().Where(r => r.gameObject != person.arm).Select(r => r.name + " (" + r.sharedMaterial?.name + ")"));
-			lines.Add(string.Format(CultureInfo.InvariantCulture, "person at {0:F0} deg, {1:F1} m: {2}{3}{4}", Math.Atan2(at.x, at.z) * Mathf.Rad2Deg, new Vector3(at.x, 0, at.z).magnitude, looks,
+			lines.Add(string.Format(CultureInfo.InvariantCulture, "person at {0:F0} deg, {1:F1} m: {2}{3}{4}", Bearing(person.transform.position), new Vector3(at.x, 0, at.z).magnitude, looks,
 				npc != null && person.GetComponent<Collider>().enabled ? "; waving" : "", npc != null && aim.highlightedObject == npc ? "; highlighted" : ""));
 		}
 		return string.Join(Environment.NewLine, lines);
+	}
+
+	/// <summary>Degrees from the centre of the view to the point, right positive.</summary>
+	public static float Bearing (Vector3 position) {
+		Vector3 at = Quaternion.Inverse(Camera.main.transform.rotation) * (position - Camera.main.transform.position);
+		return (float)Math.Atan2(at.x, at.z) * Mathf.Rad2Deg;
 	}
 
 	static void BuildScene () {
@@ -192,7 +198,9 @@ public static class Game {
 		npcPerson = Person("Passer-by", false);
 		NPC npc = npcPerson.AddComponent<NPC>();
 		npc.movementSpeed = 1.5f;
-		npcPerson.AddComponent<Collider>().size = new Vector3(0.8f, 4, 0.8f);
+		Collider body = npcPerson.AddComponent<Collider>();
+		body.size = new Vector3(0.8f, 4, 0.8f);
+		body.enabled = false;
 	}
 
 	static GameObject Prefab (string name, bool active) {
