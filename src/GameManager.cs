@@ -127,6 +127,14 @@ public class GameManager : MonoSingleton<GameManager> {
     }
 
     public void Pregame() {
+        // After a reload the old scene's HUD and player are gone.
+        if (HUDInstance == null) {
+            HUDInstance = Instantiate(HUD);
+        }
+        if (playerCharacterInstance == null)
+        {
+            playerCharacterInstance = FindObjectOfType<MainPlayer>();
+        }
         Destroy(PrePregameUIInstance);
         SetFPSController(true);
         Confidence = initialConfidence;
@@ -199,9 +207,17 @@ public class GameManager : MonoSingleton<GameManager> {
 
     /// <summary>
     /// Reloads the current scene to restart; every instance reference is dropped first since those
-    /// objects go with the old scene.
+    /// objects go with the old scene, and so is what its people held.
     /// </summary>
     private void LoadScene() {
+        for (int i = 0; i < SpawnedFriends.Count; i++) {
+            SpawnedFriends[i] = false;
+        }
+        numFriendsCurrentlyOnScreen = 0;
+        NPC.friendsWaving = 0;
+        // A wave in progress ends with the old scene.
+        waving = false;
+        Time.timeScale = 1;
         GameIsPlaying = false;
         PrePregameUIInstance = null;
         PregameUIInstance = null;

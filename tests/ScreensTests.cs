@@ -51,4 +51,44 @@ public class ScreensTests {
 		Game.Wait(2);
 		Assert.InRange(GameManager.instance.Score, 1.9f, 2.1f);
 	}
+
+	[Fact]
+	public void AfterAWinTheFriendsStayWithANewOneAndCanAllWaveAndAfterALossAllAreNew () {
+		Game.New(4);
+		Game.Do("click");
+		Game.Do("click");
+		GameManager manager = GameManager.instance;
+		AudioManager sounds = AudioManager.instance;
+		manager.ConfidenceDrainMultiplier = 0;
+		NPC waved = Play.AwaitWave(true);
+		Game.Do("look " + Game.Bearing(waved.transform.position));
+		Game.Do("hold");
+		Assert.Contains("Win screen", Game.Do("wait 2.1"));
+		PersonData kept = manager.Friends[0];
+		string screen = Game.Do("click");
+		Assert.Contains("Level \"Level 2\" | Friends screen", screen);
+		Assert.Same(manager, GameManager.instance);
+		Assert.Same(sounds, AudioManager.instance);
+		Assert.Same(kept, manager.Friends[0]);
+		Assert.Equal(2, People().Count);
+		Game.Do("click");
+		HashSet<int> wavingFriends = new HashSet<int>();
+		for (int i = 0; i < 8 && wavingFriends.Count < 2; i++) {
+			NPC friend = Play.AwaitWave(true);
+			wavingFriends.Add(friend.friendId);
+			while (friend != null && !friend.waved) {
+				Engine.Frame();
+			}
+		}
+		Assert.Equal(2, wavingFriends.Count);
+		List<PersonData> before = manager.Friends;
+		manager.Confidence = 0;
+		Game.Wait(0.1f);
+		float highScore = GameManager.HighScore;
+		Assert.True(highScore > 0);
+		Game.Do("click");
+		Assert.Single(manager.Friends);
+		Assert.All(before, f => Assert.NotSame(f, manager.Friends[0]));
+		Assert.Equal(highScore, GameManager.HighScore);
+	}
 }
