@@ -11,7 +11,7 @@ using UnityStandardAssets.Characters.FirstPerson;
 using UnityStandardAssets.ImageEffects;
 
 public static class Game {
-	static GameObject hud, loseUI, winUI, firstScreen, friendsScreen, hand, success, failed, missed, linePerson, npcPerson;
+	static GameObject hud, loseUI, winUI, firstScreen, friendsScreen, hand, success, failed, missed, popup, linePerson, npcPerson;
 	static List<NPCAttribute> attributes;
 
 	/// <summary>A fresh engine, as a new start of the program, with the scene loaded and its first frames run.</summary>
@@ -109,6 +109,7 @@ public static class Game {
 		manager.SuccessfulWaveIndicator = success;
 		manager.FailedWaveIndicator = failed;
 		manager.MissedWaveText = missed;
+		manager.ScorePopup = popup;
 		manager.personPrefab = linePerson.GetComponent<Person>();
 		manager.Attributes = attributes;
 
@@ -164,6 +165,8 @@ public static class Game {
 		failed.AddComponent<TranslateOnSpawn>().velocity = new Vector3(0, 150, 0);
 		missed = Label(Prefab("Missed text", true), null, "You left a friend hanging!", new Vector3(0, -100, 0)).gameObject;
 		missed.AddComponent<TextAnims>().MaxScale = Vector3.one;
+		popup = Label(Prefab("Score popup", true), null, "", new Vector3(0, 150, 0)).gameObject;
+		popup.AddComponent<TranslateOnSpawn>().velocity = new Vector3(0, 40, 0);
 
 		Material grey = new Material("grey");
 		attributes = new List<NPCAttribute> {

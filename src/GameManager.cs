@@ -41,7 +41,8 @@ public class GameManager : MonoSingleton<GameManager> {
     public GameObject LoseUI, WinUI, PrePregameUI, PregameUI, PlayerHand;
     public GameObject LoseUIInstance, WinUIInstance, PregameUIInstance, PrePregameUIInstance, PlayerHandInstance;
 
-    public GameObject SuccessfulWaveIndicator, FailedWaveIndicator, MissedWaveText;
+    public GameObject SuccessfulWaveIndicator, FailedWaveIndicator, MissedWaveText, ScorePopup;
+    public float scorePopupTime = 2f;
 
     public float Score;
 
@@ -296,5 +297,10 @@ public class GameManager : MonoSingleton<GameManager> {
     }
 
     private void AnimateScore(string scoreText, Color scoreColor) {
+        GameObject popup = Instantiate(ScorePopup, HUDInstance.transform, false);
+        Text text = popup.GetComponent<Text>();
+        text.text = scoreText;
+        text.color = scoreColor;
+        Destroy(popup, scorePopupTime);
     }
 }

@@ -143,6 +143,16 @@ public class PlayTests {
 	}
 
 	[Fact]
+	public void ScorePopupsShowTheChangeInItsColourAndGoAfterAWhile () {
+		Play.Calm(18);
+		GameManager.instance.AdjustWaveScore(true, 0, 3);
+		Assert.Contains("Score popup \"2\" (blue)", Game.Do("wait 0.1"));
+		GameManager.instance.AdjustWaveScore(false, 0, 0, true);
+		Assert.Contains("Score popup \"0.5\" (red)", Game.Do("wait 0.1"));
+		Assert.DoesNotContain("Score popup", Game.Do("wait 2"));
+	}
+
+	[Fact]
 	public void APersonWearsOnePartPerAttributeInTheColoursItsPartsGive () {
 		Game.New(15);
 		Game.Do("click");
