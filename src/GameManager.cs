@@ -276,9 +276,9 @@ public class GameManager : MonoSingleton<GameManager> {
             Confidence += correctWaveReward;
             Instantiate(SuccessfulWaveIndicator, HUDInstance.transform, false);
             AnimateScore(correctWaveReward.ToString(), Color.blue);
-            // Share of maxWaveTime passed times the reward, e.g. 1.5 of 3 s gives 0.5 * 2 = 1; it
-            // is only shown, never added to Confidence.
-            float speedBonus = waveTime / maxWaveTime * correctWaveReward;
+            // Share of maxWaveTime left times the reward, e.g. 1 of 3 s gives 2/3 * 2 = 1.33, and
+            // nothing when late; it is only shown, never added to Confidence.
+            float speedBonus = (1 - waveTime / maxWaveTime) * correctWaveReward;
             if (speedBonus > 0) {
                 AnimateScore("+" + speedBonus.ToString(), Color.green);
             }

@@ -131,10 +131,10 @@ public class NPC : MonoBehaviour {
 		}
 
         if (friendId == -1) {
-            // Integer Range excludes the max, so rand is 0 to 99; with the default 50, 51 of the
+            // Integer Range excludes the max, so rand is 0 to 99; with the default 50, 50 of the
             // 100 values wave.
             float rand = UnityEngine.Random.Range(0, 100);
-            willWave = rand <= notFriendWillWavePercentage;
+            willWave = rand < notFriendWillWavePercentage;
         }
         else {
             willWave = true;

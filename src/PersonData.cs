@@ -64,6 +64,7 @@ public class PersonData
         bool shouldBreak = false;
         do
         {
+            shouldBreak = false;
             p = new PersonData();
             foreach (NPCAttribute attribute in MonoSingleton<GameManager>.instance.Attributes)
             {
@@ -75,9 +76,8 @@ public class PersonData
             {
                 for (int i = 0; i < exceptions.Count; i++)
                 {
-                    // == here is reference equality, not Equals, so a fresh instance never matches
-                    // an entry.
-                    if (p == exceptions[i])
+                    // Equals compares the chosen parts, so a look already taken is rolled again.
+                    if (p.Equals(exceptions[i]))
                     {
                         shouldBreak = true;
                         break;

@@ -17,15 +17,14 @@ public class SongChanger : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+	    // Blur goes with the gloom: off in the cheerful branch, on in the gloomy one.
+	    UnityStandardAssets.ImageEffects.MotionBlur blur = GetComponent<UnityStandardAssets.ImageEffects.MotionBlur>();
 	    // Strictly greater: a confidence equal to the threshold counts as gloomy.
 	    if (MonoSingleton<GameManager>.instance.Confidence > ConfidenceThreshold)
         {
             happy.mute = false;
             sad.mute = true;
             GetComponent<Skybox>().material = lightSkybox;
-            // Blur is only switched off in the cheerful branch; the gloomy branch never re-enables
-            // it.
-            UnityStandardAssets.ImageEffects.MotionBlur blur = GetComponent<UnityStandardAssets.ImageEffects.MotionBlur>();
             if (blur != null)
             {
                 blur.enabled = false;
@@ -36,6 +35,10 @@ public class SongChanger : MonoBehaviour {
             happy.mute = true;
             sad.mute = false;
             GetComponent<Skybox>().material = darkSkybox;
+            if (blur != null)
+            {
+                blur.enabled = true;
+            }
         }
 	}
 }

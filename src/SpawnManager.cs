@@ -80,10 +80,9 @@ public class SpawnManager : MonoBehaviour {
                 Color c = r.material.color;
                 Color newColor = new Color(c.r, c.g, c.b, Mathf.Lerp(startAlphaRendererDict[r], 0, (Time.time - fadeStartTime) / timeToFade));
                 r.material.color = newColor; 
-                // Yields inside the renderer loop, so only one renderer updates per frame and
-                // fades take longer with more renderers.
-                yield return null;
             }
+            // Every renderer fades a step each frame.
+            yield return null;
                 
         }
         // Removed from the list only after the fade, then the object is destroyed.

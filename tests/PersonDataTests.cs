@@ -28,5 +28,12 @@ public class PersonDataTests {
 		Assert.True(person.Equals((object)same));
 		same.Attributes[1] = (same.Attributes[1] + 1) % 3;
 		Assert.False(person.Equals(same));
+
+		// As for a stranger among friends: every look but one is taken, so that one comes.
+		List<PersonData> taken = new List<PersonData>();
+		for (int i = 0; i < 5; i++) {
+			taken.Add(new PersonData { Attributes = new List<int> { i / 3, i % 3 } });
+		}
+		Assert.Equal(new List<int> { 1, 2 }, PersonData.CreateRandom(taken).Attributes);
 	}
 }

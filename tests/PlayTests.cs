@@ -40,6 +40,20 @@ public class PlayTests {
 	}
 
 	[Fact]
+	public void DestroyNPCFadesEveryRendererOutThenRemovesThePerson () {
+		Play.Calm(19);
+		NPC npc = Newcomer(false);
+		Engine.Frame();
+		SpawnManager spawner = UnityEngine.Object.FindObjectOfType<SpawnManager>();
+		Renderer[] renderers = npc.GetComponentsInChildren<Renderer>();
+		spawner.DestroyNPC(npc);
+		Game.Wait(spawner.timeToFade * 0.9f);
+		Assert.All(renderers, r => Assert.True(r.material.color.a < 0.2f));
+		Game.Wait(0.2f);
+		Assert.True(npc == null);
+	}
+
+	[Fact]
 	public void AFriendTurnsToThePlayerToWaveAndAnUnansweredWaveCostsThePenalty () {
 		GameManager manager = Play.Calm(10);
 		NPC friend = Play.AwaitWave(true);
@@ -145,8 +159,10 @@ public class PlayTests {
 	[Fact]
 	public void ScorePopupsShowTheChangeInItsColourAndGoAfterAWhile () {
 		Play.Calm(18);
-		GameManager.instance.AdjustWaveScore(true, 0, 3);
-		Assert.Contains("Score popup \"2\" (blue)", Game.Do("wait 0.1"));
+		GameManager.instance.AdjustWaveScore(true, 0.3f, 3);
+		Assert.Matches("Score popup \"2\" \\(blue\\) \\| Score popup \"\\+1.8\" \\(green\\)", Game.Do("wait 0.1"));
+		GameManager.instance.AdjustWaveScore(true, 3, 3);
+		Assert.Single(Engine.SceneObjects(), go => go.GetComponent<Text>()?.color == Color.green);
 		GameManager.instance.AdjustWaveScore(false, 0, 0, true);
 		Assert.Contains("Score popup \"0.5\" (red)", Game.Do("wait 0.1"));
 		Assert.DoesNotContain("Score popup", Game.Do("wait 2"));
@@ -170,9 +186,9 @@ public class PlayTests {
 	public void MusicAndSkyFollowConfidenceAroundTheThreshold () {
 		Game.New(16);
 		GameManager.instance.Confidence = 3;
-		Assert.Contains("sky: light sky, music: happy music", Game.Do("wait 0.1"));
+		Assert.Contains("sky: light sky, music: happy music, blur off", Game.Do("wait 0.1"));
 		GameManager.instance.Confidence = 1;
-		Assert.Contains("sky: dark sky, music: sad music", Game.Do("wait 0.1"));
+		Assert.Contains("sky: dark sky, music: sad music, blur on", Game.Do("wait 0.1"));
 	}
 
 	[Fact]
