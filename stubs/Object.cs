@@ -103,8 +103,6 @@ namespace UnityEngine {
 		bool active = true;
 		public string tag = "Untagged";
 
-		public GameObject () : this("New Game Object") { }
-
 		public GameObject (string name) {
 			this.name = name;
 			components.Add(new Transform { gameObject = this });
@@ -112,7 +110,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 

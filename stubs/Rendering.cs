@@ -14,7 +14,6 @@ namespace UnityEngine {
 	}
 
 	public class Renderer : Component {
-		public bool enabled = true;
 		public Vector3 size = Vector3.one;
 		public Material sharedMaterial;
 		bool ownMaterial;
@@ -38,7 +37,7 @@ namespace UnityEngine {
 
 		/// <summary>When its bounds are in front of Camera.main and within its view.</summary>
 		public bool isVisible {
-			get { return enabled && gameObject.activeInHierarchy && Camera.main != null && Camera.main.Sees(bounds); }
+			get { return gameObject.activeInHierarchy && Camera.main != null && Camera.main.Sees(bounds); }
 		}
 
 		internal override Component CopyFor (GameObject owner) {

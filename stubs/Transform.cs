@@ -41,8 +41,6 @@ namespace UnityEngine {
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public void SetParent (Transform p) { SetParent(p, true); }
-
 		public void SetParent (Transform p, bool worldPositionStays) {
 			Vector3 worldPosition = position, worldScale = lossyScale;
 			Quaternion worldRotation = rotation;

@@ -3,15 +3,25 @@ using UnityEngine;
 
 /// <summary>Drives a round from the start as a player would.</summary>
 static class Play {
-	/// <summary>A round in play where Confidence moves only by waves and no win ends it.</summary>
-	public static GameManager Calm (int seed) {
+	/// <summary>A new game, past the first screen and the friend preview, in play.</summary>
+	public static GameManager Start (int seed) {
 		Game.New(seed);
 		Game.Do("click");
 		Game.Do("click");
-		GameManager manager = GameManager.instance;
+		return GameManager.instance;
+	}
+
+	/// <summary>A round in play where Confidence moves only by waves and no win ends it.</summary>
+	public static GameManager Calm (int seed) {
+		GameManager manager = Start(seed);
 		manager.ConfidenceDrainMultiplier = manager.ConfidenceDrainMultiplierRamp = manager.wavingBonusDrainMultiplier = 0;
 		manager.ConfidenceWinCondition = 100;
 		return manager;
+	}
+
+	/// <summary>Turns the view onto the person.</summary>
+	public static string Look (NPC npc) {
+		return Game.Do("look " + Game.Bearing(npc.transform.position));
 	}
 
 	public static bool Waving (NPC npc) {
@@ -26,7 +36,7 @@ static class Play {
 				return npc;
 			}
 			if (npc != null) {
-				Game.Do("look " + Game.Bearing(npc.transform.position));
+				Look(npc);
 			} else {
 				Engine.Frame();
 			}

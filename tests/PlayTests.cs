@@ -71,11 +71,11 @@ public class PlayTests {
 		Play.Calm(11);
 		LookToHighlight aim = Camera.main.GetComponent<LookToHighlight>();
 		NPC friend = Play.AwaitWave(true);
-		Game.Do("look " + Game.Bearing(friend.transform.position));
+		Play.Look(friend);
 		Assert.Same(friend, aim.highlightedObject);
 		Assert.Same(friend.transform, aim.highlightIndicator.transform.parent);
 		FramesUntil(() => friend.waved);
-		Game.Do("look " + Game.Bearing(friend.transform.position));
+		Play.Look(friend);
 		Assert.Null(aim.highlightedObject);
 	}
 
@@ -83,7 +83,7 @@ public class PlayTests {
 	public void HoldingOnAWavingFriendLandsTheRewardAndLettingGoEarlyCancels () {
 		GameManager manager = Play.Calm(4);
 		NPC friend = Play.AwaitWave(true);
-		Game.Do("look " + Game.Bearing(friend.transform.position));
+		Play.Look(friend);
 		float confidence = manager.Confidence;
 		Game.Do("hold");
 		Game.Wait(0.3f);
@@ -105,7 +105,7 @@ public class PlayTests {
 		GameManager manager = Play.Calm(6);
 		manager.missedWavePenalty = 0;
 		NPC stranger = Play.AwaitWave(false);
-		Game.Do("look " + Game.Bearing(stranger.transform.position));
+		Play.Look(stranger);
 		float confidence = manager.Confidence;
 		Game.Do("hold");
 		Assert.Contains("stranger sound", Game.Do("wait 2.1"));
@@ -114,19 +114,14 @@ public class PlayTests {
 
 	[Fact]
 	public void ConfidenceDrainsAboveTheGoalTheLevelIsWonAndAtZeroLost () {
-		Game.New(12);
-		Game.Do("click");
-		Game.Do("click");
-		GameManager manager = GameManager.instance;
+		GameManager manager = Play.Start(12);
 		float confidence = manager.Confidence;
 		Game.Wait(1);
 		Assert.InRange(confidence - manager.Confidence, 0.2f, 0.22f);
 		manager.Confidence = manager.ConfidenceWinCondition + 0.01f;
 		Assert.Contains("Win screen", Game.Do("wait 0.1"));
 		Assert.Equal(2, manager.Level);
-		Game.New(13);
-		Game.Do("click");
-		Game.Do("click");
+		Play.Start(13);
 		FramesUntil(() => !GameManager.instance.GameIsPlaying);
 		Assert.Contains("Lose screen", Game.Show());
 		Assert.Equal(GameManager.instance.Score, GameManager.HighScore);

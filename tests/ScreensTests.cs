@@ -54,14 +54,11 @@ public class ScreensTests {
 
 	[Fact]
 	public void AfterAWinTheFriendsStayWithANewOneAndCanAllWaveAndAfterALossAllAreNew () {
-		Game.New(4);
-		Game.Do("click");
-		Game.Do("click");
-		GameManager manager = GameManager.instance;
+		GameManager manager = Play.Start(4);
 		AudioManager sounds = AudioManager.instance;
 		manager.ConfidenceDrainMultiplier = 0;
 		NPC waved = Play.AwaitWave(true);
-		Game.Do("look " + Game.Bearing(waved.transform.position));
+		Play.Look(waved);
 		Game.Do("hold");
 		Assert.Contains("Win screen", Game.Do("wait 2.1"));
 		PersonData kept = manager.Friends[0];
