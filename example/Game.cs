@@ -60,6 +60,8 @@ public static class Game {
 			default:
 				return "? commands: click, hold, release, key R, look D, wait S";
 		}
+		// The input's frame, and one more so that a scene it reloads has started.
+		Engine.Frame();
 		Engine.Frame();
 		return Show();
 	}
