@@ -199,8 +199,8 @@ public static class Game {
 			Attribute("Shirt", new[] { "red", "green", "yellow" }.Select(c => Part(c + " shirt", new Vector3(0, 1.2f, 0), new Vector3(0.5f, 0.7f, 0.3f), new Material(c)))),
 		};
 
-		linePerson = Person("Friend", true);
-		npcPerson = Person("Passer-by", false);
+		linePerson = PersonPrefab("Friend", true);
+		npcPerson = PersonPrefab("Passer-by", false);
 		NPC npc = npcPerson.AddComponent<NPC>();
 		npc.movementSpeed = 1.5f;
 		Collider body = npcPerson.AddComponent<Collider>();
@@ -245,7 +245,7 @@ public static class Game {
 		return attribute;
 	}
 
-	static GameObject Person (string name, bool active) {
+	static GameObject PersonPrefab (string name, bool active) {
 		GameObject go = Prefab(name, active);
 		Person person = go.AddComponent<Person>();
 		person.arm = Part("Arm", new Vector3(0.35f, 1.5f, 0), new Vector3(0.15f, 0.7f, 0.15f), new Material("skin"));
