@@ -80,7 +80,7 @@ public static class Game {
 		lines.Add("confidence: " + GameManager.instance.Confidence.ToString("F2", CultureInfo.InvariantCulture));
 		Transform eye = Camera.main.transform;
 		LookToHighlight aim = eye.GetComponent<LookToHighlight>();
-		foreach (Person person in Engine.SceneObjects().Select(go => go.GetComponent<Person>()).Where(p => p != null && p.GetComponentsInChildren<Renderer>().Any(r => r.isVisible))) {
+		foreach (Person person in People().Where(p => p.GetComponentsInChildren<Renderer>().Any(r => r.isVisible))) {
 			Vector3 at = person.transform.position - eye.position;
 			NPC npc = person.GetComponent<NPC>();
 			string looks = string.Join(", ", person.GetComponentsInChildren<Renderer>().Where(r => r.gameObject != person.arm).Select(r => r.name + " (" + r.sharedMaterial?.name + ")"));
@@ -88,6 +88,11 @@ public static class Game {
 				npc != null && person.GetComponent<Collider>().enabled ? "; waving" : "", npc != null && aim.highlightedObject == npc ? "; highlighted" : ""));
 		}
 		return string.Join(Environment.NewLine, lines);
+	}
+
+	/// <summary>The people in the scene: the line-up and passers-by.</summary>
+	public static List<Person> People () {
+		return Engine.SceneObjects().Select(go => go.GetComponent<Person>()).Where(p => p != null).ToList();
 	}
 
 	/// <summary>Degrees from the centre of the view to the point, right positive.</summary>

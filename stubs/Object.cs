@@ -41,9 +41,11 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>The object itself, or the one a component is on.</summary>
+		static GameObject ObjectOf (Object o) { return o as GameObject ?? ((Component)o).gameObject; }
+
 		public static void DontDestroyOnLoad (Object target) {
-			GameObject go = target as GameObject ?? ((Component)target).gameObject;
-			go.transform.root.gameObject.kept = true;
+			ObjectOf(target).transform.root.gameObject.kept = true;
 		}
 
 		/// <summary>A component of T on an active scene object; prefabs aren't found.</summary>
@@ -61,7 +63,7 @@ namespace UnityEngine {
 
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object {
 			T copy = Instantiate(original, null, false);
-			Transform t = (copy as GameObject ?? ((Component)(Object)copy).gameObject).transform;
+			Transform t = ObjectOf(copy).transform;
 			t.position = position;
 			t.rotation = rotation;
 			return copy;
@@ -72,7 +74,7 @@ namespace UnityEngine {
 		/// original point at the copy. The copy keeps the original's active state.
 		/// </summary>
 		public static T Instantiate<T> (T original, Transform parent, bool worldPositionStays) where T : Object {
-			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+			GameObject source = ObjectOf(original);
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = source.Copy(map);
 			foreach (Object made in map.Values) {

@@ -31,7 +31,7 @@ static class Play {
 	/// <summary>Keeps the view on the first newcomer of the kind who hasn't waved yet, until one waves.</summary>
 	public static NPC AwaitWave (bool friend) {
 		for (int i = 0; i < 3000; i++) {
-			NPC npc = ScreensTests.People().Select(p => p.GetComponent<NPC>()).FirstOrDefault(n => n != null && n.friendId >= 0 == friend && !n.waved && !n.waveReceived);
+			NPC npc = Game.People().Select(p => p.GetComponent<NPC>()).FirstOrDefault(n => n != null && n.friendId >= 0 == friend && !n.waved && !n.waveReceived);
 			if (npc != null && Waving(npc)) {
 				return npc;
 			}

@@ -15,7 +15,7 @@ public class PlayTests {
 
 	static NPC Newcomer (bool friend) {
 		NPC found = null;
-		FramesUntil(() => (found = ScreensTests.People().Select(p => p.GetComponent<NPC>()).FirstOrDefault(n => n != null && n.friendId >= 0 == friend)) != null);
+		FramesUntil(() => (found = Game.People().Select(p => p.GetComponent<NPC>()).FirstOrDefault(n => n != null && n.friendId >= 0 == friend)) != null);
 		return found;
 	}
 
@@ -167,7 +167,7 @@ public class PlayTests {
 	public void APersonWearsOnePartPerAttributeInTheColoursItsPartsGive () {
 		Game.New(15);
 		Game.Do("click");
-		Person person = ScreensTests.People()[0];
+		Person person = Game.People()[0];
 		for (int i = 0; i < GameManager.instance.Attributes.Count; i++) {
 			Assert.Contains(person.GetComponentsInChildren<Transform>(), t => t.name == GameManager.instance.Attributes[i].Parts[person.personData.Attributes[i]].name);
 		}

@@ -5,10 +5,6 @@ using Xunit;
 
 /// <summary>Jobs 1 to 3 of shared/design.md, through the scene that the example builds.</summary>
 public class ScreensTests {
-	public static List<Person> People () {
-		return Engine.SceneObjects().Select(go => go.GetComponent<Person>()).Where(p => p != null).ToList();
-	}
-
 	static float PlayerYaw { get { return GameManager.instance.playerCharacterInstance.transform.eulerAngles.y; } }
 
 	[Fact]
@@ -29,7 +25,7 @@ public class ScreensTests {
 		Assert.Equal(3, friends.Count);
 		Assert.DoesNotContain(friends, f => friends.Count(g => g.Equals(f)) > 1);
 		Assert.Equal(3, GameManager.instance.Confidence);
-		List<Person> lineUp = People();
+		List<Person> lineUp = Game.People();
 		Assert.Equal(3, lineUp.Count);
 		foreach (Person p in lineUp) {
 			Assert.Equal(5, p.transform.position.z, 3);
@@ -47,7 +43,7 @@ public class ScreensTests {
 		string screen = Game.Do("click");
 		Assert.Contains("Hand", screen);
 		Assert.DoesNotContain("Friends screen", screen);
-		Assert.Empty(People());
+		Assert.Empty(Game.People());
 		Game.Wait(2);
 		Assert.InRange(GameManager.instance.Score, 1.9f, 2.1f);
 	}
@@ -67,7 +63,7 @@ public class ScreensTests {
 		Assert.Same(manager, GameManager.instance);
 		Assert.Same(sounds, AudioManager.instance);
 		Assert.Same(kept, manager.Friends[0]);
-		Assert.Equal(2, People().Count);
+		Assert.Equal(2, Game.People().Count);
 		Game.Do("click");
 		HashSet<int> wavingFriends = new HashSet<int>();
 		for (int i = 0; i < 8 && wavingFriends.Count < 2; i++) {
