@@ -61,7 +61,7 @@ public class NPC : MonoBehaviour {
 		get {
 			bool canWave = false;
 			if (waveReceived) {
-				canWave = false;
+				return false;
 			}
 			// A friend is refused while the cap is reached, even if visible.
 			if (friendId >= 0 && friendsWaving >= maxFriendsWavingAtOnce) {
