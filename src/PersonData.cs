@@ -66,7 +66,7 @@ public class PersonData
         {
             shouldBreak = false;
             p = new PersonData();
-            foreach (NPCAttribute attribute in MonoSingleton<GameManager>.instance.Attributes)
+            foreach (NPCAttribute attribute in GameManager.instance.Attributes)
             {
                 // Each index is in [0, Parts.Count); an attribute with no parts yields 0.
                 p.Attributes.Add(Random.Range(0, attribute.Parts.Count));

@@ -5,9 +5,9 @@ public class ResetGameManager : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
         // Only runs Pregame when the GameManager already exists, so a scene reload resets state.
-        if (MonoSingleton<GameManager>.instance.instantiated)
+        if (GameManager.instance.instantiated)
         {
-            MonoSingleton<GameManager>.instance.Pregame();
+            GameManager.instance.Pregame();
         }
     }
 	

@@ -12,6 +12,6 @@ public class ScoreText : MonoBehaviour {
 	void Update () {
 
         // Floor drops the fractional score, so 12.9 shows as "12".
-        GetComponent<Text>().text = Mathf.Floor(MonoSingleton<GameManager>.instance.Score).ToString();
+        GetComponent<Text>().text = Mathf.Floor(GameManager.instance.Score).ToString();
 	}
 }

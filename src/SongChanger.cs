@@ -20,7 +20,7 @@ public class SongChanger : MonoBehaviour {
 	    // Blur goes with the gloom: off in the cheerful branch, on in the gloomy one.
 	    UnityStandardAssets.ImageEffects.MotionBlur blur = GetComponent<UnityStandardAssets.ImageEffects.MotionBlur>();
 	    // Strictly greater: a confidence equal to the threshold counts as gloomy.
-	    if (MonoSingleton<GameManager>.instance.Confidence > ConfidenceThreshold)
+	    if (GameManager.instance.Confidence > ConfidenceThreshold)
         {
             happy.mute = false;
             sad.mute = true;

@@ -23,7 +23,7 @@ public class SpawnManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        spawnFrequency = MonoSingleton<GameManager>.instance.spawnFrequencyMin;
+        spawnFrequency = GameManager.instance.spawnFrequencyMin;
         // Moves the spawner to the center, then swaps center for a child so rotating it never
         // turns the supplied transform.
         transform.position = center.position;
@@ -36,7 +36,7 @@ public class SpawnManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (!MonoSingleton<GameManager>.instance.GameIsPlaying)
+        if (!GameManager.instance.GameIsPlaying)
         {
             return;
         }
@@ -46,13 +46,13 @@ public class SpawnManager : MonoBehaviour {
         {
             SpawnRandom();
             // The lower bound shifts with score; clamped so it never goes negative.
-            float minvalue = MonoSingleton<GameManager>.instance.spawnFrequencyMin + MonoSingleton<GameManager>.instance.Score * MonoSingleton<GameManager>.instance.spawnFrequencyMinLevelInterval;
+            float minvalue = GameManager.instance.spawnFrequencyMin + GameManager.instance.Score * GameManager.instance.spawnFrequencyMinLevelInterval;
             minvalue = Mathf.Max(0, minvalue);
             float rand = Random.Range(0.0f, 1.0f);
             // Cubing the random value biases delays toward the minimum, e.g. rand 0.5 gives t
             // 0.125.
-            spawnFrequency = Mathf.Lerp(minvalue, Mathf.Max(MonoSingleton<GameManager>.instance.spawnFrequencyMax + MonoSingleton<GameManager>.instance.Score * MonoSingleton<GameManager>.instance.spawnFrequencyMaxLevelInterval, MonoSingleton<GameManager>.instance.spawnFrequencyMaxLowest), rand * rand * rand);
-            Debug.Log(Mathf.Max(MonoSingleton<GameManager>.instance.spawnFrequencyMax + MonoSingleton<GameManager>.instance.Score * MonoSingleton<GameManager>.instance.spawnFrequencyMaxLevelInterval, MonoSingleton<GameManager>.instance.spawnFrequencyMaxLowest));
+            spawnFrequency = Mathf.Lerp(minvalue, Mathf.Max(GameManager.instance.spawnFrequencyMax + GameManager.instance.Score * GameManager.instance.spawnFrequencyMaxLevelInterval, GameManager.instance.spawnFrequencyMaxLowest), rand * rand * rand);
+            Debug.Log(Mathf.Max(GameManager.instance.spawnFrequencyMax + GameManager.instance.Score * GameManager.instance.spawnFrequencyMaxLevelInterval, GameManager.instance.spawnFrequencyMaxLowest));
         }
     }
 
@@ -99,7 +99,7 @@ public class SpawnManager : MonoBehaviour {
         center.eulerAngles = angle;
 
         // Spawn point lies on a ring of spawnRadius around the center.
-        Vector3 pos = center.position + center.forward * MonoSingleton<GameManager>.instance.spawnRadius;
+        Vector3 pos = center.position + center.forward * GameManager.instance.spawnRadius;
         GameObject go = Instantiate(spawnPrefab.gameObject, pos, Quaternion.identity) as GameObject;
         go.SetActive(true);
         NPC npc = go.GetComponent<NPC>();

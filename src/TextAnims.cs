@@ -25,7 +25,7 @@ public class TextAnims : MonoBehaviour {
         if (!lineDelivered && time > LineTime)
         {
             lineDelivered = true;
-            MonoSingleton<AudioManager>.instance.PlayClip(AudioManager.ClipType.missed);
+            AudioManager.instance.PlayClip(AudioManager.ClipType.missed);
         }
 
         // After OnDuration, targetScale shrinks to zero in about a third of a second.
