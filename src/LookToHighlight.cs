@@ -125,7 +125,6 @@ public class LookToHighlight : MonoBehaviour {
         Camera.main.fieldOfView = initialFOV;
         GameManager.instance.waving = false;
         GameManager.instance.playerCharacterInstance.CancelWave();
-        Vector3 initialRotation = new Vector3(0, 0, 90);
         GameManager.instance.PlayerHandInstance.transform.rotation = Quaternion.Euler(0, 0, 90);
         AudioManager.instance.PlayClip(AudioManager.ClipType.canceled);
     }

@@ -252,16 +252,13 @@ public class NPC : MonoBehaviour {
 		// Only friends cost confidence for going unanswered.
 		if (!waveReceived && friendId >= 0) {
 			GameManager.instance.AdjustWaveScore(false, 0, 0, true);
-            MainPlayer mainPlayer = GameManager.instance.playerCharacterInstance;
             // After a missed friend wave it turns back toward the player's facing rather than its
             // own start.
             initRotation = GameManager.instance.playerCharacterInstance.transform.eulerAngles;
         }
         
-		int k = 0;
 		float startRotateBackTime = Time.time;
         Vector3 thisRotation = this.transform.rotation.eulerAngles;
-        float journeyLength = Vector3.Distance(thisRotation, initRotation);
         float t = 0f;
         while (Time.time < startRotateBackTime + rotateTime) {
             this.transform.position = Vector3.Lerp(this.transform.position, initialPosition, 0.3f);

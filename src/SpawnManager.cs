@@ -100,7 +100,7 @@ public class SpawnManager : MonoBehaviour {
 
         // Spawn point lies on a ring of spawnRadius around the center.
         Vector3 pos = center.position + center.forward * GameManager.instance.spawnRadius;
-        GameObject go = Instantiate(spawnPrefab.gameObject, pos, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(spawnPrefab.gameObject, pos, Quaternion.identity);
         go.SetActive(true);
         NPC npc = go.GetComponent<NPC>();
         currentNPCs.Add(npc);
